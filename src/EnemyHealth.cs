@@ -63,7 +63,7 @@ public class EnemyHealth : MonoBehaviour
     void KillEnemy()
     {
         cc.enabled = false;
-        wormWalk.speed = 0f;
+        wormWalk.speed = wormWalk.posSpeed = wormWalk.negSpeed = 0f;
         animate.SetTrigger("Dead");
         // The body is left dynamic, so physics keeps moving it while the death animation plays.
         rb.isKinematic = false;
@@ -88,7 +88,7 @@ public class EnemyHealth : MonoBehaviour
             cc.enabled = false;
             gameObject.tag = "NotEnemy";
             gameObject.layer = 20;
-            wormWalk.speed = 0f;
+            wormWalk.speed = wormWalk.posSpeed = wormWalk.negSpeed = 0f;
             ScoreManager.score += 100;
             animate.SetTrigger("Dead");
             // Bomb and trigger deaths use the longer delay (1.2 s by default, against 0.6 s for a
@@ -105,7 +105,7 @@ public class EnemyHealth : MonoBehaviour
             cc.enabled = false;
             gameObject.tag = "NotEnemy";
             gameObject.layer = 20;
-            wormWalk.speed = 0f;
+            wormWalk.speed = wormWalk.posSpeed = wormWalk.negSpeed = 0f;
             ScoreManager.score += 100;
             animate.SetTrigger("Dead");
             Destroy(gameObject, destroyEnemyTimeBomb);

@@ -1,0 +1,6 @@
+public enum Buttons {
+	Right,
+	Left,
+	Up,
+	Down
+}

@@ -1,0 +1,4 @@
+public enum Directions {
+	Right = 1,
+	Left = -1
+}

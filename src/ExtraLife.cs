@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ExtraLife : MonoBehaviour {
+
+	public static int extraLifeDiamonds;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LivesManager : MonoBehaviour {
+
+	public static int lives;
+}
