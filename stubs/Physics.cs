@@ -14,6 +14,8 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public bool isKinematic;
 		public float mass = 1;
+		// Unlike Unity's default of 1, a body falls only when this is set.
+		public float gravityScale;
 
 		public void AddForce (Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
@@ -82,6 +84,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
+		const float gravity = -9.81f;
 		internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)> ();
 
 		internal static IEnumerable<Collider2D> Colliders () =>
@@ -149,10 +152,13 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Step ()
 		{
-			foreach (var body in Engine.objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components.OfType<Rigidbody2D> ()).ToList ())
-				if (!body.isKinematic)
-					body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
 			var colliders = Colliders ().ToList ();
+			foreach (var body in Engine.objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components.OfType<Rigidbody2D> ()).ToList ())
+				if (!body.isKinematic) {
+					body.velocity.y += gravity * body.gravityScale * Time.fixedDeltaTime;
+					body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
+					Land (body, colliders);
+				}
 			var now = new HashSet<(Collider2D, Collider2D)> ();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
@@ -166,6 +172,17 @@ namespace UnityEngine
 				Notify (pair, "Enter");
 			contacts.Clear ();
 			contacts.UnionWith (now);
+		}
+
+		// A falling body that sinks into a wall, a collider without a body, is set on top of it.
+		static void Land (Rigidbody2D body, List<Collider2D> colliders)
+		{
+			foreach (var own in colliders.Where (c => c.gameObject == body.gameObject && !c.isTrigger))
+				foreach (var wall in colliders.Where (c => !c.isTrigger && !c.attachedRigidbody && c.center.y < own.center.y))
+					if (body.velocity.y <= 0 && Overlap (own, wall)) {
+						body.transform.position += new Vector3 (0, wall.center.y + wall.extents.y - (own.center.y - own.extents.y));
+						body.velocity.y = 0;
+					}
 		}
 
 		static void Notify ((Collider2D a, Collider2D b) pair, string phase)
