@@ -1,4 +1,5 @@
 using Lean;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,16 @@ public abstract class Scene
 		return box;
 	}
 
+	/// <summary>An inactive enemy: a circle on the Enemy layer with a kinematic body and an animator.</summary>
+	protected static GameObject Enemy (string name, float x = 0, float y = 0, string tag = "Enemy")
+	{
+		var enemy = Make (name, x, y, tag, EnemyLayer);
+		enemy.AddComponent<CircleCollider2D> ();
+		enemy.AddComponent<Rigidbody2D> ().isKinematic = true;
+		enemy.AddComponent<Animator> ();
+		return enemy;
+	}
+
 	/// <summary>
 	/// An inactive player: body, circle and box colliders, animator and the input and collision
 	/// states, with standing tested 1 below it against the Solid layer.
@@ -59,9 +70,23 @@ public abstract class Scene
 		state.bottomPosition = new Vector2 (0, -1);
 		state.leftPosition = new Vector2 (-1, 0);
 		state.rightPosition = new Vector2 (1, 0);
-		player.AddComponent<EnemyCollisionState> ();
+		var enemyState = player.AddComponent<EnemyCollisionState> ();
+		enemyState.enemyLayer = 1 << EnemyLayer;
+		enemyState.spikeLayer = 1 << SpikeLayer;
+		enemyState.trampLayer = 1 << TrampLayer;
+		enemyState.feetPosition = new Vector2 (0, -0.5f);
+		enemyState.headPosition = new Vector2 (0, 0.5f);
+		enemyState.leftPosition = new Vector2 (-0.5f, 0);
+		enemyState.rightPosition = new Vector2 (0.5f, 0);
 		return player;
 	}
+
+	/// <summary>What kills an enemy: a "Bomb" box, or a trigger tagged as a death trigger.</summary>
+	protected static GameObject Killer (string tag, float x = 0, float y = 0) => Box (tag, x, y, 1, 1, tag, 0, tag != "Bomb");
+
+	// The inspector's part for a private serialized field.
+	protected static void SetSerialized (object script, string field, object value) =>
+		script.GetType ().GetField (field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue (script, value);
 
 	protected static void Touch (float x, float y, int finger = 0)
 	{
