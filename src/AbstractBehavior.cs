@@ -7,7 +7,7 @@ using UnityEngine;
 public abstract class AbstractBehavior : MonoBehaviour {
 
 	public Buttons[] inputButtons;
-	public MonoBehaviour[] disableScripts;
+	public MonoBehaviour[] disableScripts = new MonoBehaviour[0];
 
 	protected InputState inputState;
 	protected Rigidbody2D rb;
