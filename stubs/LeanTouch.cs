@@ -9,7 +9,6 @@ namespace Lean
 {
 	public class LeanFinger
 	{
-		public int Index;
 		public Vector2 ScreenPosition;
 
 		// The stand-in has no GUI for a finger to be over.
@@ -34,7 +33,7 @@ namespace Lean
 			bool sameFingers = fingers.Count == 2;
 			foreach (var touch in Input.touches) {
 				if (!fingers.TryGetValue (touch.fingerId, out var finger)) {
-					fingers[touch.fingerId] = finger = new LeanFinger { Index = touch.fingerId };
+					fingers[touch.fingerId] = finger = new LeanFinger ();
 					sameFingers = false;
 				}
 				finger.ScreenPosition = touch.position;

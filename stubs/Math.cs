@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Vector2 up => new Vector2 (0, 1);
 		public static Vector2 down => new Vector2 (0, -1);
 		public float magnitude => MathF.Sqrt (x * x + y * y);
-		public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
 		public static Vector2 operator + (Vector2 a, Vector2 b) => new Vector2 (a.x + b.x, a.y + b.y);
 		public static Vector2 operator - (Vector2 a, Vector2 b) => new Vector2 (a.x - b.x, a.y - b.y);

@@ -13,13 +13,12 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public bool isKinematic;
-		public float mass = 1;
 		// Unlike Unity's default of 1, a body falls only when this is set.
 		public float gravityScale;
 
 		public void AddForce (Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
-			velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
+			velocity += force * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
 		}
 	}
 
@@ -51,7 +50,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public GameObject gameObject { get; internal set; }
-		public Collider2D collider { get; internal set; }
 	}
 
 	public struct RaycastHit2D
@@ -78,8 +76,6 @@ namespace UnityEngine
 				.Select (line => line.Trim ().TrimStart ('-').Trim ()).ToArray ();
 			return Array.IndexOf (layers, layerName);
 		}
-
-		public static int GetMask (params string[] layerNames) => layerNames.Sum (name => 1 << NameToLayer (name));
 	}
 
 	public static class Physics2D
@@ -191,8 +187,8 @@ namespace UnityEngine
 				Engine.SendToObject (pair.a.gameObject, "OnTrigger" + phase + "2D", pair.b);
 				Engine.SendToObject (pair.b.gameObject, "OnTrigger" + phase + "2D", pair.a);
 			} else {
-				Engine.SendToObject (pair.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = pair.b.gameObject, collider = pair.b });
-				Engine.SendToObject (pair.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = pair.a.gameObject, collider = pair.a });
+				Engine.SendToObject (pair.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = pair.b.gameObject });
+				Engine.SendToObject (pair.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = pair.a.gameObject });
 			}
 		}
 	}
