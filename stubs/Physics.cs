@@ -83,7 +83,7 @@ namespace UnityEngine
 		const float gravity = -9.81f;
 		internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)> ();
 
-		internal static IEnumerable<Collider2D> Colliders () =>
+		internal static List<Collider2D> Colliders () =>
 			Engine.objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components.OfType<Collider2D> ()).Where (c => c.enabled).ToList ();
 
 		internal static bool Overlap (Collider2D a, Collider2D b)
@@ -148,7 +148,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Step ()
 		{
-			var colliders = Colliders ().ToList ();
+			var colliders = Colliders ();
 			foreach (var body in Engine.objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components.OfType<Rigidbody2D> ()).ToList ())
 				if (!body.isKinematic) {
 					body.velocity.y += gravity * body.gravityScale * Time.fixedDeltaTime;
