@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Lean;
 using UnityEngine;
 
@@ -89,7 +90,7 @@ public class CollisionWithEnemy : AbstractBehavior
         dead = false;
         bc = GetComponent<BoxCollider2D> ();
         cc = GetComponent<CircleCollider2D> ();
-        cc2 = GetComponent<CircleCollider2D> ();
+        cc2 = GetComponents<CircleCollider2D> ().LastOrDefault ();
         equip = GetComponent<Equip> ();
     }
 

@@ -77,10 +77,8 @@ public class EnemyHealth : MonoBehaviour
             if (isHit)
             {
                 KillEnemy();
+                ScoreManager.score += 100;
             }
-
-            // Points are added on every player contact, whether or not the contact was a stomp.
-            ScoreManager.score += 100;
         }
 
         if (collision.gameObject.tag == "Bomb")

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -58,11 +59,10 @@ public class ShroomHealth : MonoBehaviour
         animate = GetComponent<Animator>();
         rb = GetComponent<Rigidbody2D>();
         shroomWalk = GetComponent<ShroomWalk>();
-        // GetComponent returns the first CircleCollider2D, so cc and cc2 both end up as that one
-        // collider, replacing any Inspector assignment.
+        // cc is the first CircleCollider2D and cc2 the last, the same one when there is only one.
         cc = GetComponent<CircleCollider2D>();
         bc = GetComponent<BoxCollider2D>();
-        cc2 = GetComponent<CircleCollider2D>();
+        cc2 = GetComponents<CircleCollider2D>().LastOrDefault();
     }
 
     void Update()
@@ -134,10 +134,8 @@ public class ShroomHealth : MonoBehaviour
             if (isHit)
             {
                 KillEnemy();
+                ScoreManager.score += 100;
             }
-
-            // Points are added on every player contact, whether or not the contact was a stomp.
-            ScoreManager.score += 100;
         }
 
         if (collision.gameObject.tag == "Bomb")

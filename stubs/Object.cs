@@ -103,6 +103,7 @@ namespace UnityEngine
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
 		public T GetComponent<T> () => gameObject.GetComponent<T> ();
+		public T[] GetComponents<T> () => gameObject.components.OfType<T> ().ToArray ();
 		public Component GetComponent (string type) => gameObject.GetComponent (type);
 	}
 

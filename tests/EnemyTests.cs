@@ -33,12 +33,12 @@ public class EnemyTests : Scene
 	}
 
 	[Fact]
-	public void EnemyHealth_ContactBesideTheHeadScoresWithoutKilling ()
+	public void EnemyHealth_ContactBesideTheHeadNeitherKillsNorScores ()
 	{
 		var (walker, _) = Walker (0);
 		walker.transform.position = new Vector3 (0.9f, 0);
 		Engine.Run (0.1f);
-		Assert.Equal (100, ScoreManager.score);
+		Assert.Equal (0, ScoreManager.score);
 		Assert.False (walker.GetComponent<Animator> ().GetBool ("Dead"));
 	}
 
@@ -334,19 +334,25 @@ public class EnemyTests : Scene
 		Assert.True (GameObject.Find ("JumpEffect(Clone)"));
 	}
 
-	[Fact]
-	public void ShroomHealth_StompKillsWithScore ()
+	[Theory]
+	[InlineData (true)]
+	[InlineData (false)]
+	public void ShroomHealth_OnlyAStompKillsAndScores (bool stomp)
 	{
 		var shroom = Shroom (5);
-		var player = Player (0, 6.2f);
-		player.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0, -5);
+		var secondCircle = shroom.gameObject.AddComponent<CircleCollider2D> ();
+		secondCircle.offset = new Vector2 (0, -0.5f);
+		var player = Player (stomp ? 0 : 0.9f, stomp ? 6.2f : 5);
+		if (stomp)
+			player.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0, -5);
 		player.SetActive (true);
 		shroom.GetComponent<ShroomWalk> ().speed = 0;
 		Engine.Run (0.1f);
-		Assert.True (shroom.GetComponent<Animator> ().GetBool ("Death"));
-		Assert.True (shroom.GetComponent<Rigidbody2D> ().isKinematic);
-		Assert.Equal (100, ScoreManager.score);
+		Assert.Equal (stomp, shroom.GetComponent<Animator> ().GetBool ("Death"));
+		Assert.Equal (stomp, shroom.GetComponent<Rigidbody2D> ().isKinematic);
+		Assert.Equal (stomp, !secondCircle.enabled);
+		Assert.Equal (stomp ? 100 : 0, ScoreManager.score);
 		Engine.Run (0.6f);
-		Assert.False (shroom);
+		Assert.Equal (stomp, !shroom);
 	}
 }

@@ -126,6 +126,7 @@ public class PlayerTests : Scene
 	{
 		LivesManager.lives = lives;
 		var player = Player ();
+		var secondCircle = player.AddComponent<CircleCollider2D> ();
 		Fighter (player);
 		var hazard = Enemy (tag, x, y, tag);
 		hazard.layer = layer;
@@ -137,6 +138,7 @@ public class PlayerTests : Scene
 		Assert.Equal (lives == 0, player.GetComponent<Rigidbody2D> ().isKinematic);
 		Assert.Equal (lives > 0, player.GetComponent<CircleCollider2D> ().enabled);
 		Assert.Equal (lives > 0, player.GetComponent<BoxCollider2D> ().enabled);
+		Assert.Equal (lives > 0, secondCircle.enabled);
 	}
 
 	[Fact]
