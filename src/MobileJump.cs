@@ -14,6 +14,7 @@ public class MobileJump : AbstractBehavior {
 	protected int jumpsRemaining;
 	public float holdTime;
 	public bool canJump;
+	LeanFinger jumpFinger;
 
     public static bool tripJump;
 
@@ -41,11 +42,12 @@ public class MobileJump : AbstractBehavior {
     protected virtual void OnFingerSet(LeanFinger finger)
     {
         // Called every frame the finger is held, so holdTime counts the press length.
-        if (finger.ScreenPosition.x > Screen.width/1.5f && !finger.IsOverGui) { holdTime += Time.deltaTime; canJump = true; }
+        if (finger.ScreenPosition.x > Screen.width/1.5f && !finger.IsOverGui) { holdTime += Time.deltaTime; canJump = true; jumpFinger = finger; }
     }
 
     protected virtual void OnFingerUp(LeanFinger finger)
     {
+        if (finger != jumpFinger) return;
         holdTime = 0;
         canJump = false;
     }

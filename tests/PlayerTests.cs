@@ -289,6 +289,27 @@ public class PlayerTests : Scene
 		}
 	}
 
+	[Fact]
+	public void MobileJump_AnotherFingerLiftingDoesNotJumpAgain ()
+	{
+		Ground ();
+		var player = Player ();
+		player.AddComponent<MobileJump> ().jumpSound = new AudioClip ();
+		player.SetActive (true);
+		Engine.Run (0.1f);
+		Touch (1800, 500, 0);
+		Touch (100, 500, 1);
+		Engine.Run (0.2f);
+		Assert.Equal (38, Velocity (player).y);
+		// Back on the ground, still holding the jump finger, the other finger lifts.
+		player.transform.position = Vector3.zero;
+		player.GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
+		Engine.Frame ();
+		Input.touches.RemoveAll (t => t.fingerId == 1);
+		Engine.Run (0.05f);
+		Assert.Equal (0, Velocity (player).y);
+	}
+
 	[Theory]
 	[InlineData (false)]
 	[InlineData (true)]
