@@ -268,21 +268,21 @@ public class CollisionWithEnemy : AbstractBehavior
     }
 
     /// <summary>
-    /// Leaving contact with any hazard clears all diamonds and extra-life progress. The spray
+    /// Leaving a hazard after a hit clears all diamonds and extra-life progress. The spray
     /// already happened on enter, so the next hit finds noDiamonds true.
     /// </summary>
     void OnCollisionExit2D(Collision2D collision){
-        if (collision.gameObject.tag == "Enemy"){
+        if (collision.gameObject.tag == "Enemy" && isHit){
             isHit = false;
             DiamondCount.diamonds = 0;
 			ExtraLife.extraLifeDiamonds = 0;
         }
-        if (collision.gameObject.tag == "Spike"){
+        if (collision.gameObject.tag == "Spike" && isHit){
             isHit = false;
             DiamondCount.diamonds = 0;
 			ExtraLife.extraLifeDiamonds = 0;
         }
-		if (collision.gameObject.tag == "EnemyPlant") {
+		if (collision.gameObject.tag == "EnemyPlant" && isHit) {
 			isHit = false;
 			DiamondCount.diamonds = 0;
 			ExtraLife.extraLifeDiamonds = 0;

@@ -161,6 +161,7 @@ public class PlayerTests : Scene
 	[InlineData (true, 45)]
 	public void CollisionWithEnemy_StompBouncesHigherWhileJumpIsHeld (bool holdJump, float speed)
 	{
+		DiamondCount.diamonds = 5;
 		var player = Player ();
 		Fighter (player);
 		Enemy ("Enemy", 0, -1).SetActive (true);
@@ -169,6 +170,9 @@ public class PlayerTests : Scene
 		Engine.Run (0.05f);
 		Assert.Equal (speed, Velocity (player).y);
 		Assert.False (CollisionWithEnemy.respawn || CollisionWithEnemy.dead);
+		// Bouncing away ends the contact, and a stomp costs no diamonds.
+		Engine.Run (0.1f);
+		Assert.Equal (5, DiamondCount.diamonds);
 	}
 
 	[Theory]
