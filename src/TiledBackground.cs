@@ -9,10 +9,10 @@ public class TiledBackground : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Integer division before Ceil. For example, width 1920 with textureSize 4 gives 480
-		// repeats.
-		float hScale = scaleHorizontially ? Mathf.Ceil (Screen.width / textureSize) : 1;
-		float vScale = scaleVertically ? Mathf.Ceil (Screen.height / textureSize) : 1;
+		// Rounds up, so the tiles cover the screen. For example, width 1922 with textureSize 4 gives
+		// 481 repeats.
+		float hScale = scaleHorizontially ? Mathf.Ceil (Screen.width / (float)textureSize) : 1;
+		float vScale = scaleVertically ? Mathf.Ceil (Screen.height / (float)textureSize) : 1;
 
 		// Sizes the quad to the screen in units and repeats the texture so each tile stays
 		// textureSize units wide.
