@@ -386,7 +386,7 @@ public class CollisionWithEnemy : AbstractBehavior
     }
 
     void HitEffect(){
-        GameObject effect = (GameObject)Instantiate (playerHitEffect);
+        GameObject effect = Instantiate (playerHitEffect);
         Vector3 effectposition = transform.position;
         // Offsets the effect by hitEffectPositionRight on x and copies the player's scale, so it
         // follows facing.

@@ -76,7 +76,7 @@ public class MobileJump : AbstractBehavior {
 			if (canJump && holdTime < .1f && Time.time - lastJumpTime > jumpDelay && jumpsRemaining > 0) {
 				OnJump ();
 				jumpsRemaining -= 1;
-                GameObject effect = (GameObject)Instantiate(dustEffectPrefab);
+                GameObject effect = Instantiate(dustEffectPrefab);
 				effect.transform.position = transform.position;
 
 			}

@@ -69,7 +69,7 @@ public class MobileWallJump : AbstractBehavior {
 			}
 			if (jumpingOffWall && canJump) { 
 				// Spawns smoke every frame while still on the wall with the finger down.
-				GameObject effect = (GameObject)Instantiate (wallJumpSmokeEffect);
+				GameObject effect = Instantiate (wallJumpSmokeEffect);
 				Vector3 effectposition = transform.position;
 				effectposition.y += wallJumpEffectPosition;
 				effect.transform.position = effectposition;
