@@ -176,7 +176,6 @@ public class CollisionWithEnemy : AbstractBehavior
 		if (collision.gameObject.tag == "BouncingBlock") {
 			if (enemyCollisionState.hitTramp) {
 				Vector2 v = rb.velocity;					
-				v = rb.velocity;
 				rb.velocity = new Vector2 (v.x, bouncingBlockHitBounceY);					
 			}
 			// Runs after the plain bounce, so a held jump overrides bouncingBlockHitBounceY with
@@ -184,7 +183,6 @@ public class CollisionWithEnemy : AbstractBehavior
 			if (enemyCollisionState.hitTramp && jump){
                 bounceAnimation = true;
                 Vector2 v = rb.velocity;
-				v = rb.velocity;
 				rb.velocity = new Vector2(v.x, extraBounceSpeed);
 			}
 		}
