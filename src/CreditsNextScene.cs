@@ -13,8 +13,7 @@ public class CreditsNextScene : MonoBehaviour
 	{
 		buttonAudio = GetComponent<AudioSource>();
 		// Looks up the object named Canvas, replacing any animator set in the inspector.
-		var canvas = GameObject.Find ("Canvas");
-		canvasAnimator = canvas.GetComponent<Animator> ();					
+		canvasAnimator = GameObject.Find ("Canvas").GetComponent<Animator> ();					
 	}
 	
 	// Update is called once per frame

@@ -18,10 +18,8 @@ public class TwoDCamera : MonoBehaviour
 	void Awake ()
 	{
 		// Both marker objects must exist when Awake runs; their positions are read once.
-		var topRight = GameObject.Find ("SceneTopRight");
-		var bottomLeft = GameObject.Find ("SceneBottomLeft");
-		maxXandY = topRight.transform.position;
-		minXandY = bottomLeft.transform.position;
+		maxXandY = GameObject.Find ("SceneTopRight").transform.position;
+		minXandY = GameObject.Find ("SceneBottomLeft").transform.position;
 
 	}
 
