@@ -6,7 +6,7 @@ public class DragonWings : MonoBehaviour
 	
 	void Start()
 	{
-		aud = GetComponent("AudioSource") as AudioSource;
+		aud = GetComponent<AudioSource>();
 	}
 	
 	void Update()

@@ -78,7 +78,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault ();
-		public Component GetComponent (string type) => components.FirstOrDefault (c => c.GetType ().Name == type);
 
 		public void SetActive (bool value)
 		{
@@ -104,7 +103,6 @@ namespace UnityEngine
 
 		public T GetComponent<T> () => gameObject.GetComponent<T> ();
 		public T[] GetComponents<T> () => gameObject.components.OfType<T> ().ToArray ();
-		public Component GetComponent (string type) => gameObject.GetComponent (type);
 	}
 
 	public class Transform : Component
