@@ -385,11 +385,11 @@ public class CollisionWithEnemy : AbstractBehavior
 
     void HitEffect(){
         GameObject effect = Instantiate (playerHitEffect);
-        Vector3 effectposition = transform.position;
+        Vector3 effectPosition = transform.position;
         // Offsets the effect by hitEffectPositionRight on x and copies the player's scale, so it
         // follows facing.
-        effectposition.x += hitEffectPositionRight;
-        effect.transform.position = effectposition;
+        effectPosition.x += hitEffectPositionRight;
+        effect.transform.position = effectPosition;
         effect.transform.localScale = transform.localScale;
     }
 

@@ -70,9 +70,9 @@ public class MobileWallJump : AbstractBehavior {
 			if (jumpingOffWall && canJump) { 
 				// Spawns smoke every frame while still on the wall with the finger down.
 				GameObject effect = Instantiate (wallJumpSmokeEffect);
-				Vector3 effectposition = transform.position;
-				effectposition.y += wallJumpEffectPosition;
-				effect.transform.position = effectposition;
+				Vector3 effectPosition = transform.position;
+				effectPosition.y += wallJumpEffectPosition;
+				effect.transform.position = effectPosition;
 				effect.transform.localScale = transform.localScale;
 			}
 		}
